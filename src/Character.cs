@@ -73,6 +73,25 @@ public class Character
         .Where(item => item.IsFood && EatenFoods?.Contains(item.Name) == false)
         .Select(item => new CardItem(item.IconId, item.Name)));
 
+    /// <summary>
+    /// Reads the foods listed after the "Foods Consumed:" line, one "  Name (TAGS): count" a line,
+    /// the tags dropped. A text without that line changes nothing and gives false.
+    /// </summary>
+    public bool ReadGourmandReport(string text, DateTime lastModified)
+    {
+        string[] lines = text.Split('\n');
+        int start = Array.FindIndex(lines, line => line.Trim() == "Foods Consumed:");
+        if (start < 0)
+            return false;
+        EatenFoods = lines.Skip(start + 1)
+            .Where(line => line.Contains(':'))
+            .Select(line => line[..line.LastIndexOf(':')].Split(" (")[0].Trim())
+            .ToList();
+        LastGourmandReportTime = lastModified;
+        neverEatenFoods = null;
+        return true;
+    }
+
     private static string? SourceName(string key) => key[0] switch
     {
         'n' => Tools.GetNpc(key).Name,

@@ -37,6 +37,7 @@ public class MainWindow : ComponentBase
         app.AddResource("selNextOrLastMissingAbilitesBySkillTemplate", new NextOrLastTemplateSelector("NextMissingAbilitiesTemplate", "LastMissingAbilitiesTemplate"));
         app.AddResource("imgDelete", new ImageResource("images/delete.png"));
         Command("AddReportCommand").Executed = AddReport;
+        Command("AddGourmandCommand").Executed = AddGourmand;
 
         string? json = await JSRuntime.InvokeAsync<string?>("localStorage.getItem", SettingsKey);
         if (json != null)
@@ -68,6 +69,12 @@ public class MainWindow : ComponentBase
             Settings.CharacterList[index] = character;
         Settings.SelectedCharacter = character.Name;
         await SaveSettings();
+    }
+
+    private async Task AddGourmand(ExecutedRoutedEventArgs e)
+    {
+        if (((Character)e.Parameter!).ReadGourmandReport(e.FileText!, e.FileLastModified!.Value.LocalDateTime))
+            await SaveSettings();
     }
 
     private async Task SaveSettings()
