@@ -38,6 +38,8 @@ public class MainWindow : ComponentBase
         app.AddResource("imgDelete", new ImageResource("images/delete.png"));
         Command("AddReportCommand").Executed = AddReport;
         Command("AddGourmandCommand").Executed = AddGourmand;
+        Command("ExpandCommand").Executed = Expand;
+        Command("DeleteCommand").Executed = Delete;
 
         string? json = await JSRuntime.InvokeAsync<string?>("localStorage.getItem", SettingsKey);
         if (json != null)
@@ -75,6 +77,21 @@ public class MainWindow : ComponentBase
     {
         if (((Character)e.Parameter!).ReadGourmandReport(e.FileText!, e.FileLastModified!.Value.LocalDateTime))
             await SaveSettings();
+    }
+
+    private Task Expand(ExecutedRoutedEventArgs e)
+    {
+        ((CardItem)e.Parameter!).Expand();
+        StateHasChanged();
+        return Task.CompletedTask;
+    }
+
+    private async Task Delete(ExecutedRoutedEventArgs e)
+    {
+        Settings.CharacterList.Remove((Character)e.Parameter!);
+        if (!Settings.CharacterList.Exists(character => character.Name == Settings.SelectedCharacter))
+            Settings.SelectedCharacter = Settings.CharacterList.FirstOrDefault()?.Name;
+        await SaveSettings();
     }
 
     private async Task SaveSettings()
