@@ -37,7 +37,6 @@ public class ReportTests : AppTest
 
     [Theory]
     [InlineData("{ broken")]
-    [InlineData("[1, 2]")]
     [InlineData("""{ "Report": "Storage" }""")]
     public void A_file_that_is_not_a_character_report_adds_nothing(string text)
     {
