@@ -399,9 +399,10 @@ namespace WpfLayout.Blazor
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             List<T> items = Owner.Items;
+            DataTemplateSelector selector = Owner.Selector;
             for (int i = 0; i < items.Count; i++)
             {
-                builder.OpenComponent(0, Owner.Selector.SelectTemplate(items[i]!, i, items.Count).Layout);
+                builder.OpenComponent(0, selector.SelectTemplate(items[i]!, i, items.Count).Layout);
                 builder.AddAttribute(1, "DataContext", items[i]);
                 builder.AddAttribute(2, "HostIndex", i);
                 builder.CloseComponent();
