@@ -64,5 +64,7 @@ public abstract class AppTest : BunitContext
         return true;
     }
 
+    protected static IEnumerable<string> Names(CardList list) => list.Select(item => item.Name);
+
     protected string LastSavedSettings => (string)JSInterop.Invocations["localStorage.setItem"].Last().Arguments[1]!;
 }

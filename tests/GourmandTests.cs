@@ -31,7 +31,7 @@ public class GourmandTests : AppTest
         Assert.True(character.ReadGourmandReport("Gourmand\r\nFoods Consumed:\r\n  Fried Egg (HAS EGG) (VEGETARIAN): 2\r\n  Dragon Steak: 1\r\n  Milk: 4\r\n", DateTime.Now));
 
         Assert.Equal(["Fried Egg", "Dragon Steak", "Milk"], character.EatenFoods);
-        Assert.Equal(["Apple", "Bacon", "Bread", "Cheese", "Grapes"], ReportTests.Names(character.NeverEatenFoods));
+        Assert.Equal(["Apple", "Bacon", "Bread", "Cheese", "Grapes"], Names(character.NeverEatenFoods));
     }
 
     [Fact]

@@ -81,6 +81,4 @@ public class ReportTests : AppTest
             + " Non-maxed Skills: None Missing Abilities: None Missing Recipes: None"
             + " Never-eaten Food: No Gourmand report parsed yet.", ShownText(app));
     }
-
-    internal static IEnumerable<string> Names(CardList list) => list.Select(item => item.Name);
 }
