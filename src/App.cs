@@ -52,7 +52,7 @@ public class App : ComponentBase, IResourceContainer, IEventContainer {
         // With PreferExactMatches, a route that matches exactly wins over a parameterized one when
         // both could match.
         builder.AddAttribute(2, "PreferExactMatches", true);
-        builder.AddAttribute(3, "AdditionalAssemblies", (IEnumerable<Assembly>)ExtraAssemblies);
+        builder.AddAttribute(3, "AdditionalAssemblies", ExtraAssemblies);
         builder.AddAttribute(4, "Found", (RenderFragment<RouteData>)(routeData => routeBuilder =>
         {
             routeBuilder.OpenComponent<RouteView>(5);

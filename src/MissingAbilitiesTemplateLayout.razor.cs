@@ -70,7 +70,7 @@ namespace PgCompletionist
                 content.AddContent(3, Body);
                 content.AddMarkupContent(4, "\r\n\r\n");
                 content.OpenComponent<DockPanel>(5);
-                content.AddAttribute(6, "Id", (object)30);
+                content.AddAttribute(6, "Id", 30);
                 content.AddAttribute(7, "ChildContent", (RenderFragment)(dockPanel =>
                 {
                     // The header docks to the top, and the ability list fills the space left below
@@ -83,21 +83,21 @@ namespace PgCompletionist
                         top.AddAttribute(12, "ChildContent", (RenderFragment)(header =>
                         {
                             header.OpenComponent<StackPanel>(13);
-                            header.AddAttribute(14, "Orientation", (object)WpfLayout.Blazor.Orientation.Horizontal);
-                            header.AddAttribute(15, "Id", (object)31);
+                            header.AddAttribute(14, "Orientation", WpfLayout.Blazor.Orientation.Horizontal);
+                            header.AddAttribute(15, "Id", 31);
                             header.AddAttribute(16, "ChildContent", (RenderFragment)(row =>
                             {
                                 row.OpenComponent<StackPanelContent>(17);
-                                row.AddAttribute(18, "Padding", (object)new Thickness(0, 0, 5, 0));
+                                row.AddAttribute(18, "Padding", new Thickness(0, 0, 5, 0));
                                 row.AddAttribute(19, "ChildContent", (RenderFragment)(cell =>
                                 {
                                     cell.OpenComponent<Image>(20);
                                     // The icon id is bound from the item and turned into an image
                                     // by the converter registered under that key.
                                     cell.AddAttribute(21, "SourceBinding", "{Binding Path=SkillIconId, Converter=convIdToImageSource}");
-                                    cell.AddAttribute(22, "Id", (object)32);
-                                    cell.AddAttribute(23, "Margin", (object)new Thickness(0, 0, 5, 0));
-                                    cell.AddAttribute(24, "Dimension", (object)new Dimension(16, 16));
+                                    cell.AddAttribute(22, "Id", 32);
+                                    cell.AddAttribute(23, "Margin", new Thickness(0, 0, 5, 0));
+                                    cell.AddAttribute(24, "Dimension", new Dimension(16, 16));
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -107,8 +107,8 @@ namespace PgCompletionist
                                 {
                                     cell.OpenComponent<TextBlock>(28);
                                     cell.AddAttribute(29, "TextBinding", "{Binding Path=SkillName}");
-                                    cell.AddAttribute(30, "TextWrap", (object)true);
-                                    cell.AddAttribute(31, "Id", (object)33);
+                                    cell.AddAttribute(30, "TextWrap", true);
+                                    cell.AddAttribute(31, "Id", 33);
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -119,7 +119,7 @@ namespace PgCompletionist
                                     cell.OpenComponent<TextBlock>(35);
                                     // The colon is fixed text, set once rather than bound to data.
                                     cell.AddAttribute(36, "TextInit", ":");
-                                    cell.AddAttribute(37, "Id", (object)34);
+                                    cell.AddAttribute(37, "Id", 34);
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -135,10 +135,10 @@ namespace PgCompletionist
                             rest.OpenComponent<DockPanelContainer>(42);
                             // Marks this as the last container, which lets the list fill the
                             // remaining space.
-                            rest.AddAttribute(43, "IsLast", (object)true);
+                            rest.AddAttribute(43, "IsLast", true);
                             // Left 20, top 5. With the list's own matching margin below, the
                             // abilities sit 40 in from the left and 10 below the header.
-                            rest.AddAttribute(44, "Padding", (object)new Thickness(20, 5, 0, 0));
+                            rest.AddAttribute(44, "Padding", new Thickness(20, 5, 0, 0));
                             rest.AddAttribute(45, "ChildContent", (RenderFragment)(list =>
                             {
                                 list.OpenComponent<ItemsControlElement<object>>(46);
@@ -146,12 +146,12 @@ namespace PgCompletionist
                                 // Each missing ability is rendered through the selector registered
                                 // under this key, not through a fixed template.
                                 list.AddAttribute(48, "ItemTemplateSelectorKey", "selNextOrLastMissingAbilityTemplate");
-                                list.AddAttribute(49, "PanelOrientation", (object)WpfLayout.Blazor.Orientation.Horizontal);
+                                list.AddAttribute(49, "PanelOrientation", WpfLayout.Blazor.Orientation.Horizontal);
                                 // Abilities flow horizontally and wrap onto new rows when they run
                                 // out of width.
-                                list.AddAttribute(50, "PanelWrap", (object)true);
-                                list.AddAttribute(51, "Id", (object)35);
-                                list.AddAttribute(52, "Margin", (object)new Thickness(20, 5, 0, 0));
+                                list.AddAttribute(50, "PanelWrap", true);
+                                list.AddAttribute(51, "Id", 35);
+                                list.AddAttribute(52, "Margin", new Thickness(20, 5, 0, 0));
                                 list.AddAttribute(53, "ChildContent", (RenderFragment)(items =>
                                 {
                                     items.OpenComponent<ItemsControlContent<object>>(54);

@@ -67,7 +67,7 @@ namespace PgCompletionist
                 content.AddContent(3, Body);
                 content.AddMarkupContent(4, "\r\n\r\n");
                 content.OpenComponent<DockPanel>(5);
-                content.AddAttribute(6, "Id", (object)34);
+                content.AddAttribute(6, "Id", 34);
                 content.AddAttribute(7, "ChildContent", (RenderFragment)(dockPanel =>
                 {
                     // The header is docked on top, and the list takes the remaining area.
@@ -79,21 +79,21 @@ namespace PgCompletionist
                         top.AddAttribute(12, "ChildContent", (RenderFragment)(header =>
                         {
                             header.OpenComponent<StackPanel>(13);
-                            header.AddAttribute(14, "Orientation", (object)WpfLayout.Blazor.Orientation.Horizontal);
-                            header.AddAttribute(15, "Id", (object)35);
+                            header.AddAttribute(14, "Orientation", WpfLayout.Blazor.Orientation.Horizontal);
+                            header.AddAttribute(15, "Id", 35);
                             header.AddAttribute(16, "ChildContent", (RenderFragment)(row =>
                             {
                                 row.OpenComponent<StackPanelContent>(17);
-                                row.AddAttribute(18, "Padding", (object)new Thickness(0, 0, 5, 0));
+                                row.AddAttribute(18, "Padding", new Thickness(0, 0, 5, 0));
                                 row.AddAttribute(19, "ChildContent", (RenderFragment)(cell =>
                                 {
                                     cell.OpenComponent<Image>(20);
                                     // The converter under this key maps the skill's icon id to an
                                     // image source.
                                     cell.AddAttribute(21, "SourceBinding", "{Binding Path=SkillIconId, Converter=convIdToImageSource}");
-                                    cell.AddAttribute(22, "Id", (object)36);
-                                    cell.AddAttribute(23, "Margin", (object)new Thickness(0, 0, 5, 0));
-                                    cell.AddAttribute(24, "Dimension", (object)new Dimension(16, 16));
+                                    cell.AddAttribute(22, "Id", 36);
+                                    cell.AddAttribute(23, "Margin", new Thickness(0, 0, 5, 0));
+                                    cell.AddAttribute(24, "Dimension", new Dimension(16, 16));
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -103,8 +103,8 @@ namespace PgCompletionist
                                 {
                                     cell.OpenComponent<TextBlock>(28);
                                     cell.AddAttribute(29, "TextBinding", "{Binding Path=SkillName}");
-                                    cell.AddAttribute(30, "TextWrap", (object)true);
-                                    cell.AddAttribute(31, "Id", (object)37);
+                                    cell.AddAttribute(30, "TextWrap", true);
+                                    cell.AddAttribute(31, "Id", 37);
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -115,7 +115,7 @@ namespace PgCompletionist
                                     cell.OpenComponent<TextBlock>(35);
                                     // A fixed colon, initialised once and not bound.
                                     cell.AddAttribute(36, "TextInit", ":");
-                                    cell.AddAttribute(37, "Id", (object)38);
+                                    cell.AddAttribute(37, "Id", 38);
                                     cell.CloseComponent();
                                 }));
                                 row.CloseComponent();
@@ -130,10 +130,10 @@ namespace PgCompletionist
                         {
                             rest.OpenComponent<DockPanelContainer>(42);
                             // As the last container it receives all the leftover space.
-                            rest.AddAttribute(43, "IsLast", (object)true);
+                            rest.AddAttribute(43, "IsLast", true);
                             // Left 20, top 5. Added to the list's matching margin, the list is
                             // offset 40 left and 10 down.
-                            rest.AddAttribute(44, "Padding", (object)new Thickness(20, 5, 0, 0));
+                            rest.AddAttribute(44, "Padding", new Thickness(20, 5, 0, 0));
                             rest.AddAttribute(45, "ChildContent", (RenderFragment)(list =>
                             {
                                 list.OpenComponent<ItemsControlElement<object>>(46);
@@ -141,12 +141,12 @@ namespace PgCompletionist
                                 // The item template is picked per ability by the selector
                                 // registered under this key.
                                 list.AddAttribute(48, "ItemTemplateSelectorKey", "selNextOrLastMissingAbilityTemplate");
-                                list.AddAttribute(49, "PanelOrientation", (object)WpfLayout.Blazor.Orientation.Horizontal);
+                                list.AddAttribute(49, "PanelOrientation", WpfLayout.Blazor.Orientation.Horizontal);
                                 // Horizontal layout that wraps, so long ability lists continue on
                                 // further rows.
-                                list.AddAttribute(50, "PanelWrap", (object)true);
-                                list.AddAttribute(51, "Id", (object)39);
-                                list.AddAttribute(52, "Margin", (object)new Thickness(20, 5, 0, 0));
+                                list.AddAttribute(50, "PanelWrap", true);
+                                list.AddAttribute(51, "Id", 39);
+                                list.AddAttribute(52, "Margin", new Thickness(20, 5, 0, 0));
                                 list.AddAttribute(53, "ChildContent", (RenderFragment)(items =>
                                 {
                                     items.OpenComponent<ItemsControlContent<object>>(54);

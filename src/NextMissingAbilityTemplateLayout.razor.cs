@@ -60,21 +60,21 @@ namespace PgCompletionist
                 content.AddContent(3, Body);
                 content.AddMarkupContent(4, "\r\n\r\n");
                 content.OpenComponent<StackPanel>(5);
-                content.AddAttribute(6, "Orientation", (object)WpfLayout.Blazor.Orientation.Horizontal);
-                content.AddAttribute(7, "Id", (object)25);
+                content.AddAttribute(6, "Orientation", WpfLayout.Blazor.Orientation.Horizontal);
+                content.AddAttribute(7, "Id", 25);
                 content.AddAttribute(8, "ChildContent", (RenderFragment)(row =>
                 {
                     row.OpenComponent<StackPanelContent>(9);
-                    row.AddAttribute(10, "Padding", (object)new Thickness(0, 0, 5, 0));
+                    row.AddAttribute(10, "Padding", new Thickness(0, 0, 5, 0));
                     row.AddAttribute(11, "ChildContent", (RenderFragment)(cell =>
                     {
                         cell.OpenComponent<Image>(12);
                         // Binds the ability's own IconId, not a skill icon, through the image
                         // converter.
                         cell.AddAttribute(13, "SourceBinding", "{Binding Path=IconId, Converter=convIdToImageSource}");
-                        cell.AddAttribute(14, "Id", (object)26);
-                        cell.AddAttribute(15, "Margin", (object)new Thickness(0, 0, 5, 0));
-                        cell.AddAttribute(16, "Dimension", (object)new Dimension(16, 16));
+                        cell.AddAttribute(14, "Id", 26);
+                        cell.AddAttribute(15, "Margin", new Thickness(0, 0, 5, 0));
+                        cell.AddAttribute(16, "Dimension", new Dimension(16, 16));
                         cell.CloseComponent();
                     }));
                     row.CloseComponent();
@@ -85,8 +85,8 @@ namespace PgCompletionist
                         cell.OpenComponent<TextBlock>(20);
                         // Name is long text, so it wraps instead of stretching the row.
                         cell.AddAttribute(21, "TextBinding", "{Binding Path=Name}");
-                        cell.AddAttribute(22, "TextWrap", (object)true);
-                        cell.AddAttribute(23, "Id", (object)27);
+                        cell.AddAttribute(22, "TextWrap", true);
+                        cell.AddAttribute(23, "Id", 27);
                         cell.CloseComponent();
                     }));
                     row.CloseComponent();
@@ -94,14 +94,14 @@ namespace PgCompletionist
                     row.OpenComponent<StackPanelContent>(25);
                     // Padding 5 on the right plus the comma's own right margin of 5 leaves 10
                     // before the next wrapped item.
-                    row.AddAttribute(26, "Padding", (object)new Thickness(0, 0, 5, 0));
+                    row.AddAttribute(26, "Padding", new Thickness(0, 0, 5, 0));
                     row.AddAttribute(27, "ChildContent", (RenderFragment)(cell =>
                     {
                         cell.OpenComponent<TextBlock>(28);
                         // The separator is fixed text and is not bound to data.
                         cell.AddAttribute(29, "TextInit", ",");
-                        cell.AddAttribute(30, "Id", (object)28);
-                        cell.AddAttribute(31, "Margin", (object)new Thickness(0, 0, 5, 0));
+                        cell.AddAttribute(30, "Id", 28);
+                        cell.AddAttribute(31, "Margin", new Thickness(0, 0, 5, 0));
                         cell.CloseComponent();
                     }));
                     row.CloseComponent();
