@@ -110,126 +110,126 @@ namespace PgCompletionist
         /// <summary>
         /// Builds the render tree for the current component instance.
         /// </summary>
-        /// <param name="__builder">The render tree builder.</param>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        /// <param name="builder">The render tree builder.</param>
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
             // This instance is cascaded to every element inside, which is how the StackPanel and
             // its children find this host and call AddChild and NotifyChildLoaded on it.
-            __builder.OpenComponent<CascadingValue<LastNonMaxedSkillTemplateLayout>>(0);
-            __builder.AddAttribute(1, "Value", this);
+            builder.OpenComponent<CascadingValue<LastNonMaxedSkillTemplateLayout>>(0);
+            builder.AddAttribute(1, "Value", this);
             // Body is rendered ahead of the row, so any layout content shows before the template's
             // own elements.
-            __builder.AddAttribute(2, "ChildContent", (RenderFragment)((__builder2) => {
-                __builder2.AddContent(3, Body);
-                __builder2.AddMarkupContent(4, "\r\n\r\n");
+            builder.AddAttribute(2, "ChildContent", (RenderFragment)((content) => {
+                content.AddContent(3, Body);
+                content.AddMarkupContent(4, "\r\n\r\n");
                 // Sequence numbers in this method must stay constant and unique, because Blazor
                 // diffs renders by them. This template has more elements than its siblings, so its
                 // numbers run to 62. Renumbering or reusing one makes the renderer rebuild or
                 // mismatch elements.
-                __builder2.OpenComponent<global::System.Windows.Controls.StackPanel>(5);
-                __builder2.AddAttribute(6, "Orientation", WpfLayout.Blazor.Orientation.Horizontal);
+                content.OpenComponent<global::System.Windows.Controls.StackPanel>(5);
+                content.AddAttribute(6, "Orientation", WpfLayout.Blazor.Orientation.Horizontal);
                 // The Ids here run from 17 to 24 and differ from those in the other templates. A
                 // new element needs an Id not used elsewhere.
-                __builder2.AddAttribute(7, "Id", 17);
-                __builder2.AddAttribute(8, "ChildContent", (RenderFragment)((__builder3) => {
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(9);
-                    __builder3.AddAttribute(10, "Padding", new System.Windows.Thickness(0, 0, 5, 0));
-                    __builder3.AddAttribute(11, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.Image>(12);
+                content.AddAttribute(7, "Id", 17);
+                content.AddAttribute(8, "ChildContent", (RenderFragment)((stack) => {
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(9);
+                    stack.AddAttribute(10, "Padding", new System.Windows.Thickness(0, 0, 5, 0));
+                    stack.AddAttribute(11, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.Image>(12);
                         // The icon comes from the item's IconId through the convIdToImageSource
                         // converter and is drawn at 16 by 16.
-                        __builder4.AddAttribute(13, "SourceBinding", "{Binding Path=IconId, Converter=convIdToImageSource}");
-                        __builder4.AddAttribute(14, "Id", 18);
-                        __builder4.AddAttribute(15, "Margin", new System.Windows.Thickness(0, 0, 5, 0));
-                        __builder4.AddAttribute(16, "Dimension", new WpfLayout.Blazor.Dimension(16, 16));
-                        __builder4.CloseComponent();
+                        item.AddAttribute(13, "SourceBinding", "{Binding Path=IconId, Converter=convIdToImageSource}");
+                        item.AddAttribute(14, "Id", 18);
+                        item.AddAttribute(15, "Margin", new System.Windows.Thickness(0, 0, 5, 0));
+                        item.AddAttribute(16, "Dimension", new WpfLayout.Blazor.Dimension(16, 16));
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(17, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(18);
-                    __builder3.AddAttribute(19, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.TextBlock>(20);
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(17, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(18);
+                    stack.AddAttribute(19, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.TextBlock>(20);
                         // The skill name wraps, so a long name grows the row's height instead of
                         // pushing the level text out of view.
-                        __builder4.AddAttribute(21, "TextBinding", "{Binding Path=Name}");
-                        __builder4.AddAttribute(22, "TextWrap", true);
-                        __builder4.AddAttribute(23, "Id", 19);
-                        __builder4.CloseComponent();
+                        item.AddAttribute(21, "TextBinding", "{Binding Path=Name}");
+                        item.AddAttribute(22, "TextWrap", true);
+                        item.AddAttribute(23, "Id", 19);
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(24, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(25);
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(24, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(25);
                     // The opening text has padding and margin on both sides, which separates it
                     // from the name before it and the level number after it.
-                    __builder3.AddAttribute(26, "Padding", new System.Windows.Thickness(5, 0, 5, 0));
-                    __builder3.AddAttribute(27, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.TextBlock>(28);
-                        __builder4.AddAttribute(29, "TextInit", "(Level");
-                        __builder4.AddAttribute(30, "Id", 20);
-                        __builder4.AddAttribute(31, "Margin", new System.Windows.Thickness(5, 0, 5, 0));
-                        __builder4.CloseComponent();
+                    stack.AddAttribute(26, "Padding", new System.Windows.Thickness(5, 0, 5, 0));
+                    stack.AddAttribute(27, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.TextBlock>(28);
+                        item.AddAttribute(29, "TextInit", "(Level");
+                        item.AddAttribute(30, "Id", 20);
+                        item.AddAttribute(31, "Margin", new System.Windows.Thickness(5, 0, 5, 0));
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(32, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(33);
-                    __builder3.AddAttribute(34, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.TextBlock>(35);
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(32, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(33);
+                    stack.AddAttribute(34, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.TextBlock>(35);
                         // The level is plain text bound to Level. Together with the parts around
                         // it the row reads, for example, "(Level 42)." or "(Level 42)" followed by
                         // the link.
-                        __builder4.AddAttribute(36, "TextBinding", "{Binding Path=Level}");
-                        __builder4.AddAttribute(37, "TextWrap", true);
-                        __builder4.AddAttribute(38, "Id", 21);
-                        __builder4.CloseComponent();
+                        item.AddAttribute(36, "TextBinding", "{Binding Path=Level}");
+                        item.AddAttribute(37, "TextWrap", true);
+                        item.AddAttribute(38, "Id", 21);
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(39, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(40);
-                    __builder3.AddAttribute(41, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.TextBlock>(42);
-                        __builder4.AddAttribute(43, "TextInit", ").");
-                        __builder4.AddAttribute(44, "Id", 22);
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(39, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(40);
+                    stack.AddAttribute(41, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.TextBlock>(42);
+                        item.AddAttribute(43, "TextInit", ").");
+                        item.AddAttribute(44, "Id", 22);
                         // ")." and the ")" below bind the same HasMore value with opposite
                         // converter parameters, so exactly one closing form is shown. ")." ends
                         // the row when nothing follows.
-                        __builder4.AddAttribute(45, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource VisibleCollapsed}}");
-                        __builder4.CloseComponent();
+                        item.AddAttribute(45, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource VisibleCollapsed}}");
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(46, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(47);
-                    __builder3.AddAttribute(48, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Controls.TextBlock>(49);
-                        __builder4.AddAttribute(50, "TextInit", ")");
-                        __builder4.AddAttribute(51, "Id", 23);
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(46, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(47);
+                    stack.AddAttribute(48, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Controls.TextBlock>(49);
+                        item.AddAttribute(50, "TextInit", ")");
+                        item.AddAttribute(51, "Id", 23);
                         // ")" uses the same parameter as the link, so it shows only when the link
                         // does and the link follows the parenthesis without a period.
-                        __builder4.AddAttribute(52, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource CollapsedVisible}}");
-                        __builder4.CloseComponent();
+                        item.AddAttribute(52, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource CollapsedVisible}}");
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
-                    __builder3.AddMarkupContent(53, "\r\n    ");
-                    __builder3.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(54);
-                    __builder3.AddAttribute(55, "Padding", new System.Windows.Thickness(5, 0, 0, 0));
-                    __builder3.AddAttribute(56, "ChildContent", (RenderFragment)((__builder4) => {
-                        __builder4.OpenComponent<global::System.Windows.Documents.Hyperlink>(57);
-                        __builder4.AddAttribute(58, "CommandKey", "ExpandCommand");
+                    stack.CloseComponent();
+                    stack.AddMarkupContent(53, "\r\n    ");
+                    stack.OpenComponent<global::WpfLayout.Blazor.StackPanelContent>(54);
+                    stack.AddAttribute(55, "Padding", new System.Windows.Thickness(5, 0, 0, 0));
+                    stack.AddAttribute(56, "ChildContent", (RenderFragment)((item) => {
+                        item.OpenComponent<global::System.Windows.Documents.Hyperlink>(57);
+                        item.AddAttribute(58, "CommandKey", "ExpandCommand");
                         // The binding has no path, so the converter receives the whole item and
                         // builds the link text from it. OneWay means the text is never written
                         // back.
-                        __builder4.AddAttribute(59, "TextBinding", "{Binding Converter=convMoreToSee, Mode=OneWay}");
-                        __builder4.AddAttribute(60, "Id", 24);
+                        item.AddAttribute(59, "TextBinding", "{Binding Converter=convMoreToSee, Mode=OneWay}");
+                        item.AddAttribute(60, "Id", 24);
                         // When the link is visible it runs the command found under the
                         // ExpandCommand key, which shows the remaining entries.
-                        __builder4.AddAttribute(61, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource CollapsedVisible}}");
-                        __builder4.AddAttribute(62, "Margin", new System.Windows.Thickness(5, 0, 0, 0));
-                        __builder4.CloseComponent();
+                        item.AddAttribute(61, "VisibilityBinding", "{Binding Path=HasMore, Converter=convBooleanToObject, ConverterParameter={StaticResource CollapsedVisible}}");
+                        item.AddAttribute(62, "Margin", new System.Windows.Thickness(5, 0, 0, 0));
+                        item.CloseComponent();
                     }));
-                    __builder3.CloseComponent();
+                    stack.CloseComponent();
                 }));
-                __builder2.CloseComponent();
+                content.CloseComponent();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
 	}
 }
