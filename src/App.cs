@@ -25,7 +25,7 @@ public class App : ComponentBase, IResourceContainer, IEventContainer {
     /// routable components in the Empty assembly are found.
     /// </summary>
     List<Assembly> ExtraAssemblies = new List<Assembly> { typeof(Empty).Assembly };
-    public MainWindow? MainWindow { get; set; } = null!;
+    public MainWindow? MainWindow { get; set; }
 
     public Dictionary<object, IResource> ResourceList { get; } = new Dictionary<object, IResource>();
 
